@@ -31,7 +31,7 @@ public static class Host
         GameObject map = Make("MissionAreaMap", camera.transform);
         map.transform.localPosition = new Vector3(0, 0, 381);
         // its local x points left and its local z down, so a marker dragged right or up saves a higher x or y
-        map.transform.rotation = new Quaternion(0, 0.70710678f, -0.70710678f, 0);
+        map.transform.localRotation = new Quaternion(0, 0.70710678f, -0.70710678f, 0);
 
         var marker = new GameObject("Waypoint");
         GameObject.sceneObjects.Remove(marker); // a prefab, not a scene object
@@ -195,17 +195,13 @@ public static class Host
         return found;
     }
 
-    // the stand-in for the screen: each active object with its position and what it shows
+    // the stand-in for the screen: each active object with its position
     private static void Look()
     {
         foreach (GameObject obj in GameObject.sceneObjects.Where(o => o.activeInHierarchy))
         {
             string shown = obj.name + " " + obj.transform.position;
-            Dropdown dropdown = obj.GetComponent<Dropdown>();
             LineRenderer line = obj.GetComponent<LineRenderer>();
-            shown += obj.GetComponent<Toggle>() is Toggle toggle ? (toggle.isOn ? " on" : " off") : "";
-            shown += dropdown != null ? " " + dropdown.options[dropdown.value].text : "";
-            shown += obj.GetComponent<InputField>() is InputField field ? " " + field.text : "";
             shown += obj.GetComponent<Camera>() is Camera camera ? " field of view " + camera.fieldOfView : "";
             shown += obj.GetComponent<Renderer>() is Renderer renderer ? " colour " + renderer.material.color : "";
             shown += line != null ? " line " + string.Join(" ", Enumerable.Range(0, line.numPositions).Select(line.GetPosition)) : "";

@@ -24,7 +24,7 @@ namespace UnityEngine
             copy.transform = copy.GetComponent<Transform>();
             copy.transform.SetParent(null);
             copy.transform.position = position;
-            copy.transform.rotation = rotation;
+            copy.transform.localRotation = rotation;
             return copy;
         }
 
@@ -106,20 +106,12 @@ namespace UnityEngine
             set => localPosition = parent == null ? value : parent.InverseTransformPoint(value);
         }
 
-        public Quaternion rotation
-        {
-            get => parent == null ? localRotation : parent.rotation * localRotation;
-            set => localRotation = parent == null ? value : Quaternion.Inverse(parent.rotation) * value;
-        }
-
-        // keeps the world position and rotation, as Unity does
+        // keeps the world position, as Unity does
         public void SetParent(Transform newParent)
         {
             Vector3 worldPosition = position;
-            Quaternion worldRotation = rotation;
             parent = newParent;
             position = worldPosition;
-            rotation = worldRotation;
         }
 
         public Vector3 TransformPoint(Vector3 point)
@@ -173,12 +165,6 @@ namespace UnityEngine
         public static Quaternion identity => new Quaternion(0, 0, 0, 1);
 
         public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
-
-        public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
-            a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-            a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
-            a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
-            a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
 
         public static Vector3 operator *(Quaternion q, Vector3 v)
         {
