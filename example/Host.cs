@@ -140,14 +140,14 @@ public static class Host
                 break;
             case "select":
                 Dropdown dropdown = Get<Dropdown>(name);
-                int option = dropdown?.options.FindIndex(o => o.text == rest) ?? 0;
-                if (option < 0)
+                int option = dropdown?.options.FindIndex(o => o.text == rest) ?? -1;
+                if (option >= 0)
                 {
-                    Console.WriteLine(rest + ": no such option in " + name);
+                    dropdown.value = option;
                 }
                 else if (dropdown != null)
                 {
-                    dropdown.value = option;
+                    Console.WriteLine(rest + ": no such option in " + name);
                 }
                 break;
             case "toggle":
