@@ -62,6 +62,15 @@ public class EditorTests
         Assert.StartsWith("OtherVessels=wp_ssbn_typhoon,", file.Last());
         Assert.Empty(GameObject.FindGameObjectsWithTag("MenuBar"));
         Assert.DoesNotContain(Enumerable.Range(1, 5), group => Scene("Grp" + group + "Vessels").activeSelf);
+
+        // with group 1 empty, group 3 comes first, and a second save writes it once
+        Do("click EnemyButton", "select Grp1MaxShips 0");
+        Saved();
+        Assert.Equal(new[]
+        {
+            "NumberOfEnemyUnits=2-3", "CombatBehaviour=PASSIVE", "EnemyShipClasses=wp_bdk_ropucha", "FormationCruiseSpeed=15", "//Enemy WayPoints",
+            "//Group 3 Waypoints", "EnemyWaypoints=-0,-0", "EnemyWaypoints=-0,-0", "EnemyWaypoints=-0,-0", "", "//Player Subs",
+        }, Saved().Skip(21).Take(11));
     }
 
     [Fact]

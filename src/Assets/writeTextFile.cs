@@ -117,15 +117,17 @@ public class writeTextFile : MonoBehaviour
         buildEnemyCombatMode();
 
         groupID = 0;
+        waypointList = "";
+        groupComposition = "";
         foreach (List<GameObject> waypointArray in waypointArrayList)
         {
             if (groupMaxShips[groupID].options[groupMaxShips[groupID].value].text != "0")
             {
                 Debug.Log(groupID + " : " + groupMaxShips[groupID].options[groupMaxShips[groupID].value].text);
 
-                if (groupID == 0)
+                if (waypointList == "")
                 {
-                    buildWaypointData(groupID, group1Waypoints, true);
+                    buildWaypointData(groupID, waypointArray, true);
                     buildEnemyGroupComposition("Grp" + (groupID + 1).ToString() + "Vessel", "", true);
                 }
                 else
