@@ -13,7 +13,7 @@ public class ClickAndDrag : MonoBehaviour
     {
         if (findCamera == true) {
             GameObject myReference = GameObject.FindWithTag("MissionLocationCamera");
-            cameraReference = (Camera)myReference.GetComponent<Camera>();
+            cameraReference = myReference.GetComponent<Camera>();
         }
     }
 

@@ -351,7 +351,7 @@ public class writeTextFile : MonoBehaviour
     void createWaypoint(string groupID)
     {
         GameObject tempWaypoint;
-        tempWaypoint = Instantiate(waypointMarker, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+        tempWaypoint = Instantiate(waypointMarker, new Vector3(0, 0, 0), Quaternion.identity);
         tempWaypoint.transform.SetParent(waypointParentObject.transform);
         tempWaypoint.transform.localPosition = new Vector3(0, 0, 0);
 

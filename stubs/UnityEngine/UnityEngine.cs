@@ -10,9 +10,9 @@ namespace UnityEngine
     {
         public string name;
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            var source = (GameObject)original;
+            var source = original as GameObject;
             var copy = new GameObject(source.name + "(Clone)") { tag = source.tag };
             copy.components.Clear();
             foreach (Component component in source.components)
@@ -25,7 +25,7 @@ namespace UnityEngine
             copy.transform.SetParent(null);
             copy.transform.position = position;
             copy.transform.localRotation = rotation;
-            return copy;
+            return copy as T;
         }
 
         public static void Destroy(Object obj) => GameObject.sceneObjects.Remove(obj as GameObject);
