@@ -136,7 +136,7 @@ public class writeTextFile : MonoBehaviour
                     buildEnemyGroupComposition("Grp" + (groupID + 1).ToString() + "Vessel", ",", false);
                 }
             }
-            groupID = groupID += 1;
+            groupID += 1;
         }
 
 
@@ -189,8 +189,7 @@ public class writeTextFile : MonoBehaviour
             "EnemyShipClasses=" + groupComposition,
             "FormationCruiseSpeed=" + formationCruiseSpeed.options[formationCruiseSpeed.value].text,
             "//Enemy WayPoints",
-            "" + waypointList
-            ,
+            waypointList,
             "//Player Subs",
             "PlayerVessels=" + playerSubString,
             "OtherVessels=wp_ssbn_typhoon,wp_ssbn_delta4,wp_ssbn_delta3,wp_ssgn_oscar,wp_ssgn_charlie2,wp_ssgn_charlie1,wp_ssn_sierra,wp_ssn_alfa,wp_ssn_victor3,wp_ssn_victor2,wp_ssn_victor1,wp_ssn_november,wp_ss_kilo,wp_ss_tango,wp_ss_foxtrot,wp_ss_romeo,wp_ss_whiskey,wp_takr_kiev,wp_rkr_kirov,wp_kr_sverdlov,wp_pkr_moskva,wp_bpk_udaloy,wp_bpk_kara,wp_bpk_kresta2,wp_em_sovremenny,wp_bpk_kashin,wp_bpk_kanin,wp_em_kotlin,wp_skr_krivak1,wp_skr_riga,wp_mpk_grisha3,wp_mpk_poti,wp_bdk_ropucha,wp_bdk_alligator,wp_pb_don,wp_pb_ugra,wp_ms_leninskiy_komsomol,wp_ms_poltava,wp_vt_boris_chilikin,wp_vt_dubna,wp_vt_kazbek,wp_vtr_amguema,wp_vtr_andizhan,wp_vtr_andizhan_mod,wp_vtr_yuniy_partizan,biologic_blue_whale,biologic_humpback_whale",
@@ -219,7 +218,7 @@ public class writeTextFile : MonoBehaviour
                     item.options[item.value].text;
                 arraySplitter = ",";
             }
-            groupID = groupID += 1;
+            groupID += 1;
         }
     }
 
@@ -253,7 +252,7 @@ public class writeTextFile : MonoBehaviour
                 groupCombatModeString = groupCombatModeString + arraySplitter + item.options[item.value].text;
                 arraySplitter = ",";
             }
-            groupID = groupID += 1;
+            groupID += 1;
         }
     }
 
@@ -282,7 +281,7 @@ public class writeTextFile : MonoBehaviour
             }
             waypointList += "\r\n";
 
-            groupMaxShipsForWaypoints = groupMaxShipsForWaypoints -= 1;
+            groupMaxShipsForWaypoints -= 1;
         }
     }
 
