@@ -349,8 +349,7 @@ public class writeTextFile : MonoBehaviour
 
     void createWaypoint(string groupID)
     {
-        GameObject tempWaypoint;
-        tempWaypoint = Instantiate(waypointMarker, new Vector3(0, 0, 0), Quaternion.identity);
+        GameObject tempWaypoint = Instantiate(waypointMarker, new Vector3(0, 0, 0), Quaternion.identity);
         tempWaypoint.transform.SetParent(waypointParentObject.transform);
         tempWaypoint.transform.localPosition = new Vector3(0, 0, 0);
 
@@ -367,10 +366,7 @@ public class writeTextFile : MonoBehaviour
         {
             return;
         }
-        GameObject lastWaypoint;
-        int arrayID;
-        arrayID = waypointArray.Count - 1;
-        lastWaypoint = waypointArray[arrayID];
+        GameObject lastWaypoint = waypointArray[waypointArray.Count - 1];
         waypointArray.Remove(lastWaypoint);
         Destroy(lastWaypoint);
     }
