@@ -46,7 +46,7 @@ public class writeTextFile : MonoBehaviour
     private string groupComposition;
     private string groupCombatModeString;
 
-    private GameObject[] group1Vessels;
+    private GameObject[] groupVessels;
     private GameObject[] group2Vessels;
 
     private int waypointID;
@@ -106,9 +106,9 @@ public class writeTextFile : MonoBehaviour
             MenuBar.SetActive(false);
         }
 
-        foreach (GameObject tempMenuBar in vesselMenus)
+        foreach (GameObject vesselMenu in vesselMenus)
         {
-            tempMenuBar.SetActive(true);
+            vesselMenu.SetActive(true);
         }
 
         buildPlayerSubs();
@@ -197,9 +197,9 @@ public class writeTextFile : MonoBehaviour
 
         System.IO.File.WriteAllLines(@"ColdWaters_Data\StreamingAssets\override\single001.txt", lines);
 
-        foreach (GameObject tempMenuBar in vesselMenus)
+        foreach (GameObject vesselMenu in vesselMenus)
         {
-            tempMenuBar.SetActive(false);
+            vesselMenu.SetActive(false);
         }
     }
 
@@ -229,8 +229,8 @@ public class writeTextFile : MonoBehaviour
         {
             groupComposition = "";
         }
-        group1Vessels = GameObject.FindGameObjectsWithTag(Tag);
-        foreach (GameObject tempToggle in group1Vessels)
+        groupVessels = GameObject.FindGameObjectsWithTag(Tag);
+        foreach (GameObject tempToggle in groupVessels)
         {
             if (tempToggle.GetComponent<Toggle>().isOn == true)
             {
@@ -303,14 +303,14 @@ public class writeTextFile : MonoBehaviour
     {
         if (waypointArray.Count > 1)
         {
-            Vector3[] temporaryArray = new Vector3[waypointArray.Count + 1];
+            Vector3[] routePoints = new Vector3[waypointArray.Count + 1];
             for (int i = 0; i < waypointArray.Count; i++)
             {
-                temporaryArray[i] = waypointArray[i].transform.position;
+                routePoints[i] = waypointArray[i].transform.position;
             }
-            temporaryArray[waypointArray.Count] = waypointArray[0].transform.position;
-            waypointArray[0].GetComponent<LineRenderer>().numPositions = temporaryArray.Length;
-            waypointArray[0].GetComponent<LineRenderer>().SetPositions(temporaryArray);
+            routePoints[waypointArray.Count] = waypointArray[0].transform.position;
+            waypointArray[0].GetComponent<LineRenderer>().numPositions = routePoints.Length;
+            waypointArray[0].GetComponent<LineRenderer>().SetPositions(routePoints);
         }
         else if (waypointArray.Count == 0)
         {
